@@ -19,7 +19,14 @@ public class ServerInfoTests
         var path = Path.GetTempFileName();
         File.WriteAllText(path, json);
         Environment.SetEnvironmentVariable("WMI_DATA", path);
-        return new ServerInfo();
+        try
+        {
+            return new ServerInfo();
+        }
+        finally
+        {
+            File.Delete(path);
+        }
     }
 
     private static string Machine(string bios, string adapters) =>
