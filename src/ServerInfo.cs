@@ -40,7 +40,7 @@ public class ServerInfo
             foreach (ManagementObject mo in searcher.Get())
             {
                 // Only the last row's serial is kept.
-                result = (string) mo["SerialNumber"];
+                result = (string) mo["SerialNumber"] ?? string.Empty;
             }
 
             return result;
@@ -64,7 +64,7 @@ public class ServerInfo
             var searcher = new ManagementObjectSearcher("SELECT SerialNumber FROM Win32_BaseBoard");
             foreach (ManagementObject mo in searcher.Get())
             {
-                result = (string) mo["SerialNumber"];
+                result = (string) mo["SerialNumber"] ?? string.Empty;
             }
             
             return result;

@@ -55,9 +55,10 @@ public class ServerInfoTests
     }
 
     [Fact]
-    public void AFailedQueryHashesTheEmptyString()
+    public void AFailedQueryOrANullSerialHashesTheEmptyString()
     {
         var info = Create("{}");
         Assert.Equal((Empty, Empty, Empty), (info.Bios, info.MotherBoard, info.MacAddress));
+        Assert.Equal(Empty, Create(Machine("{\"SerialNumber\":null}", "")).Bios);
     }
 }
